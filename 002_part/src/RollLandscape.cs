@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class RollLandscape : MonoBehaviour {
+
+	public float speed = 1;
+	// Update is called once per frame
+	void Update () {
+        // Turns about the local z axis by speed degrees per second.
+        gameObject.transform.Rotate(new Vector3(0, 0, 1), Time.deltaTime * speed);
+	}
+}
