@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class Boid : MonoBehaviour {
 
-    Rigidbody rgb3d;
+    Rigidbody body;
 	public GameObject centerMarker;
 	Vector3 center;
 	private OSCReceiverCS scriptHolder;
@@ -17,7 +17,7 @@ public class Boid : MonoBehaviour {
 	private float k_mag = 20;
     	// Use this for initialization
 	void Start () {
-		rgb3d = GetComponent<Rigidbody>();
+		body = GetComponent<Rigidbody>();
 		center = centerMarker.transform.position;
 		scriptHolder = GameObject.Find("ScriptHolder").GetComponent<OSCReceiverCS>();
 	}
@@ -25,16 +25,16 @@ public class Boid : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		center = centerMarker.transform.position;
-		Vector3 uy = scriptHolder.GiveKinectValues(kinectParam);
+		Vector3 hand = scriptHolder.GiveKinectValues(kinectParam);
 		
 		// The target is the marker shifted by the hand vector times k_mag; a zero offset
 		// normalizes to zero and gives no force.
-		Vector3 dPos =  transform.position - center- uy*k_mag;
+		Vector3 dPos =  transform.position - center- hand*k_mag;
 		dPos.Normalize();
 		// The negative sign points the force at the target; e.g. a unit hand vector pulls with
 		// 100+1*20=120.
-		dPos*=-(centerAttraction+uy.magnitude*k_mag);
-		rgb3d.AddForce(dPos);
+		dPos*=-(centerAttraction+hand.magnitude*k_mag);
+		body.AddForce(dPos);
 	}
 	/// <summary>
 	/// Triggers are matched by object name only; any other name adds no force.
@@ -45,12 +45,12 @@ public class Boid : MonoBehaviour {
 			dPos.Normalize();
 			dPos *=repulsion;
 		
-			rgb3d.AddForce(dPos);
+			body.AddForce(dPos);
 		}else if(coll.name == "AttractionSpace"){
 			Vector3 dPos = transform.position - coll.transform.position;
 			dPos.Normalize();
 			dPos *= attraction;
-			rgb3d.AddForce(-dPos);
+			body.AddForce(-dPos);
 		}
 	}
 }

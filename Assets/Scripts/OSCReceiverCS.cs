@@ -222,23 +222,23 @@ public class OSCReceiverCS : MonoBehaviour {
 	/// once per call and returns Vector3.zero, so callers see the origin rather than an error.
 	/// </summary>
 	public Vector3 GiveKinectValues(string request){
-		Vector3 uy = Vector3.zero;
+		Vector3 hand = Vector3.zero;
 
 		switch(request){
 			case "/l_hand":
-				uy.x=xLHand;
-				uy.y=yLHand;
-				uy.z=zLHand;
+				hand.x=xLHand;
+				hand.y=yLHand;
+				hand.z=zLHand;
 				break;
 			case "/r_hand":
-				uy.x=xRHand;
-				uy.y=yRHand;
-				uy.z=zRHand;
+				hand.x=xRHand;
+				hand.y=yRHand;
+				hand.z=zRHand;
 				break;
 			default:
 				Debug.Log("Bad Request");
 				break;
 			}
-		return uy;
+		return hand;
 	}
 }

@@ -17,11 +17,11 @@ public class gif : MonoBehaviour
 
     public virtual void Update()
 	{
-		int num = (int)(Time.time * this.framesPerSecond);
+		int index = (int)(Time.time * this.framesPerSecond);
 		// Wraps the frame count so playback loops; an empty frames array makes this modulo throw.
-		num %= this.frames.Length;
+		index %= this.frames.Length;
 		Renderer component = this.GetComponent<Renderer>();
-		component.material.mainTexture = this.frames[num];
+		component.material.mainTexture = this.frames[index];
 	}
 
 	public virtual void Main()
