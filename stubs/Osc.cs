@@ -3,7 +3,6 @@
 using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -63,11 +62,6 @@ public class Osc : MonoBehaviour
 	public void SetAllMessageHandler(OscMessageHandler handler)
 	{
 		allMessageHandler = handler;
-	}
-
-	public static string OscMessageToString(OscMessage message)
-	{
-		return string.Join(" ", message.Values.Prepend(message.Address));
 	}
 
 	/// <summary>Address, then type tags after ',', then big-endian arguments, strings padded to 4 bytes.</summary>

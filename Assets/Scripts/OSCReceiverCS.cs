@@ -129,7 +129,6 @@ public class OSCReceiverCS : MonoBehaviour {
 	// All the Address Handlers
 	public static void AllMessageHandler(OscMessage oscMessage)
 	{
-		var myString = Osc.OscMessageToString(oscMessage);
 		// Addresses other than the two hand ones are ignored. Each hand message must carry at
 		// least three float arguments in x, y, z order: too few throws, and a boxed non-float
 		// fails the cast.

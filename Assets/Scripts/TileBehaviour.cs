@@ -18,9 +18,8 @@ public class TileBehaviour : MonoBehaviour {
 		float dist =  Vector3.Magnitude(new Vector3(transform.position.x, originalPosition.y+0.5f, transform.position.z ) - 
 			new Vector3(player.transform.position.x, originalPosition.y+0.5f, player.transform.position.z ));
 
-		string s = transform.name;
 		// Only tiles whose name contains "north" move; TileCreator names every tile that way.
-		if (s.Contains("north")){
+		if (transform.name.Contains("north")){
 			dist =  Vector3.Magnitude(new Vector3(transform.position.x, transform.position.y, originalPosition.z-0.5f ) - 
 				new Vector3(player.transform.position.x, player.transform.position.y, originalPosition.z));
 			// The z terms always differ by 0.5, so dist is at least 0.5; a player level with the

@@ -20,8 +20,7 @@ public class gif : MonoBehaviour
 		int index = (int)(Time.time * this.framesPerSecond);
 		// Wraps the frame count so playback loops; an empty frames array makes this modulo throw.
 		index %= this.frames.Length;
-		Renderer component = this.GetComponent<Renderer>();
-		component.material.mainTexture = this.frames[index];
+		this.GetComponent<Renderer>().material.mainTexture = this.frames[index];
 	}
 
 	public virtual void Main()
