@@ -6,6 +6,6 @@ public class RollLandscape : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         // Turns about the local z axis by speed degrees per second.
-        gameObject.transform.Rotate(new Vector3(0, 0, 1), Time.deltaTime * speed);
+        gameObject.transform.Rotate(Vector3.forward, Time.deltaTime * speed);
 	}
 }

@@ -22,7 +22,7 @@ public class ship : MonoBehaviour {
 		if (tick > respawnTime){
 
         	gameObject.transform.position = new Vector3(initPos.x, initPos.y, transform.position.z+Time.deltaTime*speed);
-        	gameObject.transform.Rotate(new Vector3(0, 0, 1), Mathf.Cos(Time.time));
+        	gameObject.transform.Rotate(Vector3.forward, Mathf.Cos(Time.time));
 	    }
 
         // The first exit past ±amplitude while startTick is positive only clears the timers; each
